@@ -1,5 +1,4 @@
 using System;
-using Android.Views;
 using Com.Pax.Dal;
 using Com.Pax.Dal.Entity;
 using Java.Lang;
