@@ -1,6 +1,8 @@
 // Does the engine's part: creates the plug-in's classes and calls them, one job a command.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using Android.Content;
 using MelveDex.Engine.Core;
 using MelveDex.Engine.Domain.EFT;
@@ -29,8 +31,17 @@ namespace Example
                     case "last":
                         PrintIntent(eft.GetLastTransaction(args[1], args[2]));
                         break;
+                    case "response":
+                        TransactionResponse response = eft.ProcessResponse(Reply(args), new Context());
+                        Console.WriteLine(response);
+                        PrintReceipt("customer receipt:", response.CustomerReceipt);
+                        PrintReceipt("merchant receipt:", response.MerchantReceipt);
+                        break;
+                    case "type":
+                        Console.WriteLine(eft.GetTransactionType(Reply(args), new Context()));
+                        break;
                     default:
-                        Console.Error.WriteLine("usage: purchase|refund|void <callerPackage> <schema> <transactionId> <amount>, or last <callerPackage> <schema>");
+                        Console.Error.WriteLine("usage: purchase|refund|void <callerPackage> <schema> <transactionId> <amount>, last <callerPackage> <schema>, or response|type <replyUri> [<jsonFile>]");
                         return 2;
                 }
                 return 0;
@@ -45,6 +56,28 @@ namespace Example
         private static AmountBreakdown Amount(string amount)
         {
             return new AmountBreakdown { TotalAmount = decimal.Parse(amount, CultureInfo.InvariantCulture) };
+        }
+
+        /// <summary>
+        /// The payment app's reply: its URI, and the JSON file as the extra "extendedUri" when one is given.
+        /// </summary>
+        private static Intent Reply(string[] args)
+        {
+            Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(args[1]));
+            if (args.Length > 2)
+            {
+                intent.PutExtra("extendedUri", Android.Net.Uri.Parse(new Uri(Path.GetFullPath(args[2])).AbsoluteUri));
+            }
+            return intent;
+        }
+
+        private static void PrintReceipt(string title, Receipt receipt)
+        {
+            Console.WriteLine(title);
+            foreach (ReceiptLine line in receipt?.Lines ?? new List<ReceiptLine>())
+            {
+                Console.WriteLine(line.Line);
+            }
         }
 
         private static void PrintIntent(object intentObj)
