@@ -4,9 +4,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Android.Content;
+using Com.Pax.Dal;
+using Com.Pax.Dal.Entity;
 using MelveDex.Engine.Core;
 using MelveDex.Engine.Domain.EFT;
 using MelveDex.Engine.Plugin.SytaRen.Droid;
+using MelveDex.Engine.Plugin.SytaRen.Droid.Neptune;
 
 namespace Example
 {
@@ -40,8 +43,14 @@ namespace Example
                     case "type":
                         Console.WriteLine(eft.GetTransactionType(Reply(args), new Context()));
                         break;
+                    case "scan":
+                        new Scanner(new StandInTerminal(Console.In), EScannerType.REAR, (data, type) => Console.WriteLine($"{type} {data}")).Scan();
+                        break;
+                    case "network":
+                        Network(Enum.Parse<EChannelType>(args[1]), args.Length > 2 ? int.Parse(args[2]) : (int?)null);
+                        break;
                     default:
-                        Console.Error.WriteLine("usage: purchase|refund|void <callerPackage> <schema> <transactionId> <amount>, last <callerPackage> <schema>, or response|type <replyUri> [<jsonFile>]");
+                        Console.Error.WriteLine("usage: purchase|refund|void <callerPackage> <schema> <transactionId> <amount>, last <callerPackage> <schema>, response|type <replyUri> [<jsonFile>], scan, or network <WIFI|MOBILE|LAN> [<timeoutMs>]");
                         return 2;
                 }
                 return 0;
@@ -78,6 +87,26 @@ namespace Example
             {
                 Console.WriteLine(line.Line);
             }
+        }
+
+        /// <summary>
+        /// Enables the channel on the stand-in terminal, then disables it, printing the network status each time.
+        /// </summary>
+        private static void Network(EChannelType channelType, int? timeout)
+        {
+            Communication communication = new Communication(new StandInTerminal(TextReader.Null));
+            Console.WriteLine("before: " + communication.GetNetworkStatus(channelType));
+            if (timeout.HasValue)
+            {
+                communication.EnableChannel(channelType, timeout.Value);
+            }
+            else
+            {
+                communication.EnableChannel(channelType);
+            }
+            Console.WriteLine("enabled: " + communication.GetNetworkStatus(channelType));
+            communication.DisableChannel(channelType);
+            Console.WriteLine("disabled: " + communication.GetNetworkStatus(channelType));
         }
 
         private static void PrintIntent(object intentObj)

@@ -8,7 +8,7 @@ using MelveDex.Engine.Domain.ExternalAccessoryManagement;
 
 namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
 {
-  class Communication
+  public class Communication
   {
     public enum NetworkStatus
     {
@@ -82,6 +82,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
         {
           if(this.channel.IsEnabled)
           {
+            this.channel.Disable();
             this.channel = null;
             Logger.Log(LoggingLevel.Debug, $"Comm Channel disabled");
           }
