@@ -40,7 +40,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
 
                 Intent intent = new Intent(Intent.ActionView, builder.Build());
                 intent.SetFlags(ActivityFlags.NewTask);
-                intent.SetFlags(ActivityFlags.ClearTask);
+                intent.AddFlags(ActivityFlags.ClearTask);
 
 
                 return intent;
@@ -72,7 +72,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
 
                 Intent intent = new Intent(Intent.ActionView, builder.Build());
                 intent.SetFlags(ActivityFlags.NewTask);
-                intent.SetFlags(ActivityFlags.ClearTask);
+                intent.AddFlags(ActivityFlags.ClearTask);
 
                 return intent;
             }
@@ -103,7 +103,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
 
                 Intent intent = new Intent(Intent.ActionView, builder.Build());
                 intent.SetFlags(ActivityFlags.NewTask);
-                intent.SetFlags(ActivityFlags.ClearTask);
+                intent.AddFlags(ActivityFlags.ClearTask);
 
                 return intent;
             }
@@ -136,7 +136,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
 
                 Intent intent = new Intent(Intent.ActionView, builder.Build());
                 intent.SetFlags(ActivityFlags.NewTask);
-                intent.SetFlags(ActivityFlags.ClearTask);
+                intent.AddFlags(ActivityFlags.ClearTask);
 
                 return intent;
             }
@@ -284,7 +284,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                     string key = splitData[i].ToLower();
                     if (key.Equals("callertrxid"))
                     {
-                        finalResponse.TransactionId = splitData[i + 1];
+                        finalResponse.TransactionId = System.Uri.UnescapeDataString(splitData[i + 1]);
                     }
                     else if (key.Equals("paymenttype"))
                     {
@@ -296,11 +296,11 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                     }
                     else if (key.Equals("message"))
                     {
-                        finalResponse.EftMessage += (splitData[i + 1]);
+                        finalResponse.EftMessage += System.Uri.UnescapeDataString(splitData[i + 1]);
                     }
                     else if (key.Equals("optmessage"))
                     {
-                        finalResponse.EftMessage += (splitData[i + 1]); ;
+                        finalResponse.EftMessage += System.Uri.UnescapeDataString(splitData[i + 1]); ;
                     }
                 }
                 return finalResponse;
@@ -464,7 +464,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                 finalResponse.MaskedCardNumber = json.maskedPan;
             }
             finalResponse.TransactionDateTime = json.hostTimeStamp;
-            finalResponse.CardIssuer = json.cardholderName;
+            finalResponse.CardIssuer = json.applicationLabel;
             finalResponse.EftMessage = json.operation;
             finalResponse.TenderType = GetTenderType(json.applicationLabel);
             finalResponse.AuthorizationStatus = GetAuthorizationStatus(json.result);

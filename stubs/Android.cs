@@ -162,6 +162,15 @@ namespace Android.Content
             return this;
         }
 
+        /// <summary>
+        /// Adds to the flags.
+        /// </summary>
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
+
         public Intent PutExtra(string name, IParcelable value)
         {
             Extras ??= new Bundle();

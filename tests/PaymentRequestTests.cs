@@ -26,6 +26,7 @@ namespace Tests
 
             Assert.Equal(Intent.ActionView, ((Intent)intent).Action);
             Assert.Equal("pax://payment?" + Query + "&paymentType=" + paymentType, ((Intent)intent).Data.ToString());
+            Assert.Equal(ActivityFlags.NewTask | ActivityFlags.ClearTask, ((Intent)intent).Flags);
         }
 
         [Fact]
@@ -35,6 +36,7 @@ namespace Tests
 
             Assert.Equal(Intent.ActionView, intent.Action);
             Assert.Equal("pax://service?callerPackage=com.example.shop&uri=myshop%3A&serviceOperation=LAST_PAYMENT_RESULT", intent.Data.ToString());
+            Assert.Equal(ActivityFlags.NewTask | ActivityFlags.ClearTask, intent.Flags);
         }
 
         [Fact]
