@@ -330,8 +330,8 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
         
             try
             {
-                Android.Net.Uri.Builder b = new Android.Net.Uri.Builder();
-                b.Scheme(schema);
+                Android.Net.Uri.Builder callerUriBuilder = new Android.Net.Uri.Builder();
+                callerUriBuilder.Scheme(schema);
     
                 int amount = (int)(amountBreakdown.TotalAmount * 100);
               
@@ -343,7 +343,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                 .AppendQueryParameter("callerTrxId", transactionId)
                 .AppendQueryParameter("confirmOperation", "false")
                 .AppendQueryParameter("receiptByEcr", "true")
-                .AppendQueryParameter("uri", b.Build().ToString());
+                .AppendQueryParameter("uri", callerUriBuilder.Build().ToString());
 
                 Logger.Log(LoggingLevel.Debug, "[Builder] " + builder.ToString());
                 return builder;
@@ -371,14 +371,14 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
         
             try
             {
-                Android.Net.Uri.Builder b = new Android.Net.Uri.Builder();
-                b.Scheme(schema);
+                Android.Net.Uri.Builder callerUriBuilder = new Android.Net.Uri.Builder();
+                callerUriBuilder.Scheme(schema);
 
                 Android.Net.Uri.Builder builder = new Android.Net.Uri.Builder();
                 builder.Scheme("pax")
                 .Authority("service")
                 .AppendQueryParameter("callerPackage", applicationName)
-                .AppendQueryParameter("uri", b.Build().ToString());
+                .AppendQueryParameter("uri", callerUriBuilder.Build().ToString());
 
                 return builder;
             }
@@ -749,9 +749,9 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                         {
                             Java.IO.FileInputStream fileInputStream = new Java.IO.FileInputStream(pfd.FileDescriptor);
                             var length = fileInputStream.Available();
-                            byte[] t = new byte[length];
-                            fileInputStream.Read(t);
-                            result = Encoding.Default.GetString(t);
+                            byte[] content = new byte[length];
+                            fileInputStream.Read(content);
+                            result = Encoding.Default.GetString(content);
                         }
                    
                         if (!string.IsNullOrEmpty(result))
