@@ -300,7 +300,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                     }
                     else if (key.Equals("optmessage"))
                     {
-                        finalResponse.EftMessage += System.Uri.UnescapeDataString(splitData[i + 1]); ;
+                        finalResponse.EftMessage += System.Uri.UnescapeDataString(splitData[i + 1]);
                     }
                 }
                 return finalResponse;
@@ -452,7 +452,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             {
                 return;
             }
-            finalResponse.AmountBreakdown.TotalAmount = ((decimal)json.amount) / 100;
+            finalResponse.AmountBreakdown.TotalAmount = json.amount / 100;
             finalResponse.TransactionId = json.callerTrxId;
             finalResponse.EFTTransactionId = json.stan;
             if (!string.IsNullOrEmpty(json.binOrAbi))
@@ -519,7 +519,6 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                     int characterLimit = 25;
                     TextSize textSize = TextSize.Large;
                     TextWeight weight = TextWeight.Regular;
-                    string[] splitValue = receiptValue.Split(' ');
 
                     if (value.Contains("PURCHASE") || value.Contains("VOID") || value.Contains("REFUND") || value.Contains("REVERSE"))
                     {
@@ -541,11 +540,9 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
                     if (type.Equals(ReceiptType.Customer) && receiptValue.Contains("AMOUNT") )
                     {
                         // set these items to the end of the purchase object.
-                        TextWeight tw = TextWeight.Regular;
-                        string valu = "--- CUSTOMER COPY ---";
                         receipt.Lines.Add(new ReceiptLine() { Line = value, TextSize = textSize, TextWeight = weight });
                         receipt.Lines.Add(new ReceiptLine() { Line = text, TextSize = textSize, TextWeight = weight });
-                        receipt.Lines.Add(new ReceiptLine() { Line = valu, TextSize = textSize, TextWeight = tw });
+                        receipt.Lines.Add(new ReceiptLine() { Line = "--- CUSTOMER COPY ---", TextSize = textSize, TextWeight = TextWeight.Regular });
                     }
                     else
                     {
@@ -718,7 +715,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid
             {
                 return TransactionType.Refund;
             }
-            else if (lineValue.Contains("REVERSAL") || lineValue.ToUpper().Contains("VOID"))
+            else if (lineValue.Contains("REVERSAL") || lineValue.Contains("VOID"))
             {
                 return TransactionType.Void;
             }
