@@ -7,15 +7,14 @@ using System.Globalization;
 namespace MelveDex.Engine.Core
 {
     /// <summary>
-    /// Logging levels of the engine; Information is the same level as Info.
+    /// Logging levels of the engine.
     /// </summary>
     public enum LoggingLevel
     {
         Verbose,
         Debug,
         Info,
-        Error,
-        Information = Info
+        Error
     }
 
     /// <summary>

@@ -90,7 +90,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
       }
       catch(ChannelException ce)
       {
-        Logger.Log(LoggingLevel.Information, $"Comm Channel exception: {ce.Message}");
+        Logger.Log(LoggingLevel.Info, $"Comm Channel exception: {ce.Message}");
         throw new EAException(EAException.EAErrorCode.Timeout.ToString(), ce);
       }
     }

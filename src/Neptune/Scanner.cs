@@ -36,7 +36,7 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
       if (this.scanner != null)
       {
         this.scanner.Open();
-        Logger.Log(LoggingLevel.Information, $"Scanner is open");
+        Logger.Log(LoggingLevel.Info, $"Scanner is open");
         /// the scanner will offer results asynchronously via the Listener attribute.
         /// Callback - onScannerRead, OnCancel or OnFinish
         this.scanner.Start(this);
