@@ -1,4 +1,4 @@
-// Does the engine's part: creates the plug-in's classes and calls them, one job a command.
+// Does the engine's part: creates the plug-in's classes and calls them, one command each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -13,11 +13,11 @@ namespace Tests
         [InlineData("purchase", "PAYMENT")]
         [InlineData("refund", "REFUND")]
         [InlineData("void", "REVERSAL")]
-        public void PaymentIntentOpensThePaymentApp(string job, string paymentType)
+        public void PaymentIntentOpensThePaymentApp(string operation, string paymentType)
         {
             EFT eft = new EFT();
             AmountBreakdown amount = new AmountBreakdown { TotalAmount = 12.50m };
-            object intent = job switch
+            object intent = operation switch
             {
                 "purchase" => eft.GetPurchaseInitiationService(new PurchaseRequest { AmountBreakdown = amount, TransactionId = "T1001" }, "com.example.shop", "myshop"),
                 "refund" => eft.GetRefundInitiationService(new RefundRequest { AmountBreakdown = amount, TransactionId = "T1001" }, "com.example.shop", "myshop"),

@@ -18,11 +18,11 @@ namespace MelveDex.Engine.Plugin.SytaRen.Droid.Neptune
     /// </summary>
     /// <param name="dal">Pax device access layer</param>
     /// <param name="scannerType">Scanner to use</param>
-    /// <param name="BarcodeRead">Handler notified of each scanned code</param>
-    public Scanner(IDAL dal, EScannerType scannerType, BarcodeEventHandler BarcodeRead)
+    /// <param name="barcodeRead">Handler notified of each scanned code</param>
+    public Scanner(IDAL dal, EScannerType scannerType, BarcodeEventHandler barcodeRead)
     {
       this.scanner = dal.GetScanner(scannerType);
-      this.BarcodeDataReceived += BarcodeRead;
+      this.BarcodeDataReceived += barcodeRead;
     }
 
     public event BarcodeEventHandler BarcodeDataReceived;
