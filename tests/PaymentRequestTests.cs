@@ -17,16 +17,16 @@ namespace Tests
         {
             EFT eft = new EFT();
             AmountBreakdown amount = new AmountBreakdown { TotalAmount = 12.50m };
-            object intent = operation switch
+            Intent intent = (Intent)(operation switch
             {
                 "purchase" => eft.GetPurchaseInitiationService(new PurchaseRequest { AmountBreakdown = amount, TransactionId = "T1001" }, "com.example.shop", "myshop"),
                 "refund" => eft.GetRefundInitiationService(new RefundRequest { AmountBreakdown = amount, TransactionId = "T1001" }, "com.example.shop", "myshop"),
                 _ => eft.GetVoidInitiationService(new VoidRequest { AmountBreakdown = amount, TransactionId = "T1001" }, "com.example.shop", "myshop"),
-            };
+            });
 
-            Assert.Equal(Intent.ActionView, ((Intent)intent).Action);
-            Assert.Equal("pax://payment?" + Query + "&paymentType=" + paymentType, ((Intent)intent).Data.ToString());
-            Assert.Equal(ActivityFlags.NewTask | ActivityFlags.ClearTask, ((Intent)intent).Flags);
+            Assert.Equal(Intent.ActionView, intent.Action);
+            Assert.Equal("pax://payment?" + Query + "&paymentType=" + paymentType, intent.Data.ToString());
+            Assert.Equal(ActivityFlags.NewTask | ActivityFlags.ClearTask, intent.Flags);
         }
 
         [Fact]
